@@ -1,0 +1,20 @@
+using UnityEngine;
+
+
+public class DayNightCycle : MonoBehaviour
+{
+    Transform myTransform;
+    public float DayNightCycleTime = 90;
+
+    void Awake()
+    {
+        myTransform = transform;
+    }
+
+    void Update()
+    {
+        // Frame share of one full turn; a 90 s cycle at 60 fps gives about 0.067 degrees.
+        float degPerSec = 360f * Time.deltaTime / DayNightCycleTime;
+        transform.Rotate(degPerSec, 0, 0);
+    }
+}
