@@ -23,9 +23,8 @@ public class TalkManager : MonoBehaviour
     void Start()
     {
         responseTextFile = Resources.Load<TextAsset>("Responses");
-        // Reads from a project path on disk instead of the loaded TextAsset, so this file must
-        // exist relative to the working directory.
-        using (StreamReader readtext = new StreamReader("Assets/Resources/Responses.txt"))
+        // Reads the lines of the loaded TextAsset, one response a line.
+        using (StringReader readtext = new StringReader(responseTextFile.text))
         {
             string readText;
             while ((readText = readtext.ReadLine()) != null)
