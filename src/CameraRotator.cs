@@ -19,9 +19,9 @@ public class CameraRotator : MonoBehaviour
 
     void Awake()
     {
-        // GetComponentInParent also checks this object, so a lone rotator copies its own
-        // sensitivity.
-        CameraRotator ourParentsRotator = GetComponentInParent<CameraRotator>();
+        // The search starts at the parent, as GetComponentInParent also checks this object; a
+        // rotator with no parent keeps its own sensitivity.
+        CameraRotator ourParentsRotator = transform.parent ? transform.parent.GetComponentInParent<CameraRotator>() : null;
 
         if (ourParentsRotator)
         {
