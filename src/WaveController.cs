@@ -10,12 +10,12 @@ public class WaveController : MonoBehaviour
     public float RigidbodyPushForce = 50f;
     public BlackoutControler blackout;
     public AudioClip deathclip;
-    Rigidbody ourownridigbody;
+    Rigidbody ourOwnRigidbody;
 
     void Awake()
     {
         playertransform = GameObject.FindGameObjectWithTag("Player").transform;
-        ourownridigbody = GetComponent<Rigidbody>();
+        ourOwnRigidbody = GetComponent<Rigidbody>();
     }
 
     // Update is called once per frame
@@ -51,7 +51,7 @@ public class WaveController : MonoBehaviour
         if (body)
         {
             // Skips kinematic bodies, which ignore forces, and the wave's own body.
-            if (!body.isKinematic && body != ourownridigbody)
+            if (!body.isKinematic && body != ourOwnRigidbody)
             {
                 // Acceleration mode ignores mass, so every body is pushed equally along +z, the
                 // direction the wave moves away from.
