@@ -24,14 +24,14 @@ public class TalkManager : MonoBehaviour
     {
         responseTextFile = Resources.Load<TextAsset>("Responses");
         // Reads the lines of the loaded TextAsset, one response a line.
-        using (StringReader readtext = new StringReader(responseTextFile.text))
+        using (StringReader reader = new StringReader(responseTextFile.text))
         {
-            string readText;
-            while ((readText = readtext.ReadLine()) != null)
+            string line;
+            while ((line = reader.ReadLine()) != null)
             {
-                if(readText != "")
+                if(line != "")
                 {
-                    responseList.Add(readText);
+                    responseList.Add(line);
                 }
             }
         }
