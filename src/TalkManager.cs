@@ -81,7 +81,7 @@ public class TalkManager : MonoBehaviour
     {
         // The ellipsis loop runs in whole cycles of three waits, so the real delay is rounded up
         // to a multiple of 3 × ellipsesSpeed.
-        float waitUntilTime = Time.time + UnityEngine.Random.Range(minResponseTime, maxResponseTime); ;
+        float waitUntilTime = Time.time + UnityEngine.Random.Range(minResponseTime, maxResponseTime);
         while(Time.time < waitUntilTime)
         {
             OutputBox.text = ".";
