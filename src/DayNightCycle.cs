@@ -14,7 +14,7 @@ public class DayNightCycle : MonoBehaviour
     void Update()
     {
         // Frame share of one full turn; a 90 s cycle at 60 fps gives about 0.067 degrees.
-        float degPerSec = 360f * Time.deltaTime / DayNightCycleTime;
-        transform.Rotate(degPerSec, 0, 0);
+        float degPerFrame = 360f * Time.deltaTime / DayNightCycleTime;
+        transform.Rotate(degPerFrame, 0, 0);
     }
 }
