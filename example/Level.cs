@@ -68,7 +68,7 @@ public static class Level
 
         GameObject front = new GameObject("Wave");
         front.transform.position = new Vector3(0, 0, 150);
-        WaveController waveController = wave = front.AddComponent<WaveController>();
+        wave = front.AddComponent<WaveController>();
         wave.enabled = false;
         wave.blackout = blackout;
         wave.deathclip = new AudioClip { name = "death", length = 3 };
@@ -85,7 +85,7 @@ public static class Level
         sun = new GameObject("Sun").AddComponent<DayNightCycle>();
         clock = new GameObject("Clock").AddComponent<ClockOrganizer>();
         ClockEvent waveStart = new ClockEvent { name = "Wave", timeToActivate = 20, OnTriggered = new UnityEvent() };
-        waveStart.OnTriggered.AddListener(() => waveController.enabled = true);
+        waveStart.OnTriggered.AddListener(() => wave.enabled = true);
         clock.ClockEvents = new[] { waveStart };
     }
 
